@@ -97,6 +97,7 @@ public class LevelManager : MonoBehaviour
         }else{
             CreateLevels();
             InstantiateEnemies(LevelID);
+            InstantiateShields();
         }
 
         // While the tutorial is unfinished, level 1 hides ControlButtons[0], and startGame does

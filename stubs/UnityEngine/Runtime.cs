@@ -152,9 +152,13 @@ namespace UnityEngine
         /// </summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
+            // A host entry registered as a path's tail ("Dragon/DragonFire") serves the full path too.
+            foreach (KeyValuePair<string, Object> entry in EngineHost.resources)
+            {
+                if ((path == entry.Key || path.EndsWith("/" + entry.Key)) && systemTypeInstance.IsInstanceOfType(entry.Value))
+                    return entry.Value;
+            }
             Object asset;
-            if (EngineHost.resources.TryGetValue(path, out asset) && systemTypeInstance.IsInstanceOfType(asset))
-                return asset;
             string key = systemTypeInstance.FullName + ":" + path;
             if (placeholders.TryGetValue(key, out asset) && asset)
                 return asset;
