@@ -16,8 +16,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool mute { get; set; }
         public float volume { get; set; } = 1f;
-        // Stored only: the stand-in starts nothing by itself.
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get; private set; }
         // What PlayOneShot was last asked to play, and how many times it was called.
         public AudioClip LastOneShot { get; private set; }

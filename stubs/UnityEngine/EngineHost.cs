@@ -103,6 +103,7 @@ namespace UnityEngine
             Time.frameCount = 0;
             Logs.Clear();
             Errors.Clear();
+            Physics.ResetState();
         }
 
         /// <summary>
