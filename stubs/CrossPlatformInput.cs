@@ -38,6 +38,11 @@ namespace UnityStandardAssets.CrossPlatformInput
             return name != null && buttons.TryGetValue(name, out button) && button.pressed;
         }
 
+        internal static void Reset()
+        {
+            buttons.Clear();
+        }
+
         public static void SetButtonDown(string name)
         {
             if (string.IsNullOrEmpty(name))
