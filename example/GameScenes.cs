@@ -215,8 +215,8 @@ public static class GameScenes
     }
 
     /// <summary>
-    /// A control button as the scene wires it: PointerHandling's onClick presses the ButtonHandler's
-    /// virtual button.
+    /// A control button as the scene wires it: PointerHandling's onClick and onLongPress press the
+    /// ButtonHandler's virtual button.
     /// </summary>
     static GameObject Button(GameObject parent, string name, string virtualButton, Vector2 screen)
     {
@@ -226,7 +226,9 @@ public static class GameScenes
         go.transform.position = screen;
         ButtonHandler handler = go.AddComponent<ButtonHandler>();
         handler.Name = virtualButton;
-        go.AddComponent<PointerHandling>().onClick.AddListener(handler.SetDownState);
+        PointerHandling pointer = go.AddComponent<PointerHandling>();
+        pointer.onClick.AddListener(handler.SetDownState);
+        pointer.onLongPress.AddListener(handler.SetDownState);
         return go;
     }
 }
