@@ -32,7 +32,7 @@ public class NpcAttacker : MonoBehaviour {
 
 		ragdollInstance.GetComponentInChildren<Rigidbody> ().AddForce (PlayerPos.transform.forward * -200f + Vector3.up * 150f + Vector3.right * 50f, ForceMode.Impulse);
 		Destroy (gameObject);
-		Invoke ("DestroyRagdoll", 5f);
+		Destroy (ragdollInstance, 5f);
 	}
 
 	void DestroyRagdoll(){

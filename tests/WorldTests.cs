@@ -138,6 +138,10 @@ public class WorldTests : TestScene
         GameObject ragdoll = Named("PlayerRagdoll(Clone)");
         Near(at, ragdoll.transform.position);
         Near(new Vector3(50f, 150f, -200f), ragdoll.GetComponentInChildren<Rigidbody>().velocity);
+        EngineHost.Run(4.9f);
+        Assert.True(ragdoll);
+        EngineHost.Run(0.2f);
+        Assert.False(ragdoll);
     }
 
     [Fact]
