@@ -88,7 +88,7 @@ public class MenuTests : TestScene
             refs.collisionManager.enabled = false;
             refs.collisionManager.PlayerDustEffect = dust;
             At("CameraPosition", 5f, 6f, 7f);
-            player = new GameObject("WonderWomanPlayerMainMenu");
+            player = new GameObject("MenuDemoPlayer");
             player.AddComponent<ThirdPersonUserControl>();
             PlayerEffects fx = player.AddComponent<PlayerEffects>();
             fx.speedUpEffect1 = new GameObject("Fx1");

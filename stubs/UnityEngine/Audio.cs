@@ -51,62 +51,20 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
-        public bool isStopped { get { return !isPlaying && !isPaused; } }
 
+        /// <summary>
+        /// Starts this system and the ones below it, as Unity's Play does by default.
+        /// </summary>
         public void Play()
         {
-            Play(true);
-        }
-
-        public void Play(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Affected(withChildren))
-            {
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
                 ps.isPlaying = true;
-                ps.isPaused = false;
-            }
         }
 
         public void Stop()
         {
-            Stop(true);
-        }
-
-        public void Stop(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Affected(withChildren))
-            {
+            foreach (ParticleSystem ps in GetComponentsInChildren<ParticleSystem>(true))
                 ps.isPlaying = false;
-                ps.isPaused = false;
-            }
-        }
-
-        public void Pause()
-        {
-            Pause(true);
-        }
-
-        public void Pause(bool withChildren)
-        {
-            foreach (ParticleSystem ps in Affected(withChildren))
-            {
-                if (ps.isPlaying)
-                {
-                    ps.isPlaying = false;
-                    ps.isPaused = true;
-                }
-            }
-        }
-
-        // No particles are simulated, so there is nothing to remove.
-        public void Clear()
-        {
-        }
-
-        ParticleSystem[] Affected(bool withChildren)
-        {
-            return withChildren ? gameObject.GetComponentsInChildren<ParticleSystem>() : new[] { this };
         }
     }
 }
