@@ -8,7 +8,6 @@ namespace UnityStandardAssets.CrossPlatformInput
     {
         private class VirtualButton
         {
-            public bool pressed;
             public int pressedFrame = int.MinValue;
         }
 
@@ -29,15 +28,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             return name != null && Input.GetButtonDown(name);
         }
 
-        /// <summary>
-        /// True while the virtual button is held.
-        /// </summary>
-        public static bool GetButton(string name)
-        {
-            VirtualButton button;
-            return name != null && buttons.TryGetValue(name, out button) && button.pressed;
-        }
-
         internal static void Reset()
         {
             buttons.Clear();
@@ -49,18 +39,12 @@ namespace UnityStandardAssets.CrossPlatformInput
             {
                 return;
             }
-            VirtualButton button = Get(name);
-            button.pressed = true;
-            button.pressedFrame = Time.frameCount;
+            Get(name).pressedFrame = Time.frameCount;
         }
 
         public static void SetButtonUp(string name)
         {
-            if (string.IsNullOrEmpty(name))
-            {
-                return;
-            }
-            Get(name).pressed = false;
+            // Only presses are read (GetButtonDown), so a release has nothing to record.
         }
 
         private static VirtualButton Get(string name)

@@ -15,7 +15,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
         public bool mute { get; set; }
-        public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
         // What PlayOneShot was last asked to play, and how many times it was called.
         public AudioClip LastOneShot { get; private set; }

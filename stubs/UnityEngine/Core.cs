@@ -63,11 +63,6 @@ namespace UnityEngine
                 EngineHost.ScheduleDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            EngineHost.DestroyNow(obj);
-        }
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -280,11 +275,6 @@ namespace UnityEngine
         {
             return FindWithTag(tag);
         }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineHost.SceneObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
 
     public class Component : Object
@@ -371,11 +361,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && gameObject.activeInHierarchy; }
-        }
-
         internal virtual void OnEnabledChanged()
         {
         }
@@ -445,16 +430,5 @@ namespace UnityEngine
         public void CancelInvoke(string methodName)
         {
             EngineHost.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.invokes.Any(i => ReferenceEquals(i.target, this) && i.method == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-    }
+        }    }
 }

@@ -59,7 +59,6 @@ namespace UnityEngine
     {
         public float speed { get; set; } = 3.5f;
         public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
@@ -77,11 +76,6 @@ namespace UnityEngine
             this.target = target;
             hasPath = true;
             return true;
-        }
-
-        public float remainingDistance
-        {
-            get { return hasPath ? Vector3.Distance(transform.position, target) : 0f; }
         }
 
         // Toward the destination at speed; zero once within stoppingDistance.

@@ -15,11 +15,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; internal set; }
 
-        public static float fixedDeltaTime
-        {
-            get { return EngineHost.StepSeconds; }
-        }
-
         public static float time
         {
             get { return (float)EngineHost.time; }
@@ -219,27 +214,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Values[key] = value.ToString(CultureInfo.InvariantCulture);
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            string v;
-            return Values.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static void SetString(string key, string value)
-        {
-            Values[key] = value;
-        }
-
-        public static bool HasKey(string key)
-        {
-            return Values.ContainsKey(key);
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
         }
 
         public static void Save()

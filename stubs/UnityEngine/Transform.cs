@@ -143,11 +143,6 @@ namespace UnityEngine
             return new Vector3(p.x / m_LocalScale.x, p.y / m_LocalScale.y, p.z / m_LocalScale.z);
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
         public Vector3 InverseTransformDirection(Vector3 direction)
         {
             return Quaternion.Inverse(rotation) * direction;
@@ -183,11 +178,6 @@ namespace UnityEngine
                 rotation = Quaternion.LookRotation(dir, worldUp);
         }
 
-        public void Translate(Vector3 translation)
-        {
-            position += rotation * translation;
-        }
-
         /// <summary>
         /// Finds a child by name; a path "a/b" walks down the hierarchy.
         /// </summary>
@@ -215,16 +205,6 @@ namespace UnityEngine
         public Transform FindChild(string name)
         {
             return Find(name);
-        }
-
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.m_Parent)
-            {
-                if (t == parent)
-                    return true;
-            }
-            return false;
         }
 
         public IEnumerator GetEnumerator()
@@ -264,8 +244,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax = new Vector2(0.5f, 0.5f);
 
         /// <summary>
         /// Anchors sit at the parent's centre in this stand-in, so the anchored position is the local one.

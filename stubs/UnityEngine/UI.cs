@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
 
     public class UnityEvent
     {
@@ -18,16 +17,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (UnityAction call in listeners.ToArray())
@@ -36,64 +25,17 @@ namespace UnityEngine.Events
             }
         }
     }
-
-    public class UnityEvent<T0>
-    {
-        List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
-
-        public void AddListener(UnityAction<T0> call)
-        {
-            listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
-        public void Invoke(T0 arg0)
-        {
-            foreach (UnityAction<T0> call in listeners.ToArray())
-            {
-                call(arg0);
-            }
-        }
-    }
 }
 
 namespace UnityEngine.EventSystems
 {
-    public class EventSystem : Behaviour
-    {
-    }
-
     public class BaseEventData
     {
-        public BaseEventData()
-        {
-        }
-
-        public BaseEventData(EventSystem eventSystem)
-        {
-        }
     }
 
     public class PointerEventData : BaseEventData
     {
         public Vector2 position { get; set; }
-
-        public PointerEventData()
-        {
-        }
-
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-        {
-        }
     }
 
     public interface IEventSystemHandler
@@ -110,19 +52,9 @@ namespace UnityEngine.EventSystems
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
     public interface IPointerExitHandler : IEventSystemHandler
     {
         void OnPointerExit(PointerEventData eventData);
-    }
-
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
     }
 }
 
@@ -140,7 +72,6 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public Sprite sprite { get; set; }
         float fill = 1f;
         bool fading;
         float fadeFrom, fadeTo, fadeDuration, fadeElapsed;
@@ -199,11 +130,6 @@ namespace UnityEngine.UI
 
     public class Button : Selectable
     {
-        public class ButtonClickedEvent : Events.UnityEvent
-        {
-        }
-
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
     }
 }
 
