@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class iTween : MonoBehaviour
 {
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { none, loop }
 
     private string method;
     private Vector3 from;
@@ -18,35 +18,33 @@ public class iTween : MonoBehaviour
     // rotateAdd and rotateBy.
     private Vector3 value;
     private float time;
-    private string easeType = "linear";
     private LoopType loopType = LoopType.none;
     private float elapsed;
-    private bool reverse;
     private bool finished;
 
     public static void MoveTo(GameObject target, Vector3 position, float time)
     {
-        Launch(target, "moveTo", position, time, "linear", LoopType.none);
+        Launch(target, "moveTo", position, time, LoopType.none);
     }
 
     public static void RotateTo(GameObject target, Vector3 eulerAngles, float time)
     {
-        Launch(target, "rotateTo", eulerAngles, time, "linear", LoopType.none);
+        Launch(target, "rotateTo", eulerAngles, time, LoopType.none);
     }
 
     public static void RotateAdd(GameObject target, Vector3 amount, float time)
     {
-        Launch(target, "rotateAdd", amount, time, "linear", LoopType.none);
+        Launch(target, "rotateAdd", amount, time, LoopType.none);
     }
 
     /// <summary>
-    /// "x", "y" and "z" are fractions of a full turn; "time" in seconds (default 1); "easetype"
-    /// and "looptype".
+    /// "x", "y" and "z" are fractions of a full turn; "time" in seconds (default 1); "looptype".
+    /// Every tween runs linear, so "easetype" is not read.
     /// </summary>
     public static void RotateBy(GameObject target, Hashtable args)
     {
         Vector3 amount = new Vector3(GetFloat(args, "x", 0f), GetFloat(args, "y", 0f), GetFloat(args, "z", 0f)) * 360f;
-        Launch(target, "rotateBy", amount, GetFloat(args, "time", 1f), GetString(args, "easetype", "linear"), GetLoopType(args));
+        Launch(target, "rotateBy", amount, GetFloat(args, "time", 1f), GetLoopType(args));
     }
 
     /// <summary>
@@ -85,7 +83,7 @@ public class iTween : MonoBehaviour
         }
     }
 
-    private static void Launch(GameObject target, string method, Vector3 value, float time, string easeType, LoopType loopType)
+    private static void Launch(GameObject target, string method, Vector3 value, float time, LoopType loopType)
     {
         if (target == null)
         {
@@ -97,8 +95,7 @@ public class iTween : MonoBehaviour
             {
                 continue;
             }
-            if (running.method == method && running.value == value && running.time == time
-                && running.easeType == easeType && running.loopType == loopType)
+            if (running.method == method && running.value == value && running.time == time && running.loopType == loopType)
             {
                 return;
             }
@@ -109,10 +106,8 @@ public class iTween : MonoBehaviour
         tween.method = method;
         tween.value = value;
         tween.time = time;
-        tween.easeType = easeType;
         tween.loopType = time > 0f ? loopType : LoopType.none;
         tween.elapsed = 0f;
-        tween.reverse = false;
         tween.finished = false;
         tween.from = tween.CurrentValue();
     }
@@ -153,13 +148,9 @@ public class iTween : MonoBehaviour
                 return;
             }
             elapsed -= time;
-            if (loopType == LoopType.pingPong)
-            {
-                reverse = !reverse;
-            }
         }
         float t = elapsed / time;
-        Apply(reverse ? 1f - t : t);
+        Apply(t);
     }
 
     private Vector3 CurrentValue()
@@ -177,31 +168,22 @@ public class iTween : MonoBehaviour
 
     private void Apply(float t)
     {
-        float e = Ease(t);
         switch (method)
         {
             case "moveTo":
-                transform.position = from + (value - from) * e;
+                transform.position = from + (value - from) * t;
                 break;
             case "rotateTo":
                 // Each angle takes the short way round.
                 transform.eulerAngles = new Vector3(
-                    from.x + DeltaAngle(from.x, value.x) * e,
-                    from.y + DeltaAngle(from.y, value.y) * e,
-                    from.z + DeltaAngle(from.z, value.z) * e);
+                    from.x + DeltaAngle(from.x, value.x) * t,
+                    from.y + DeltaAngle(from.y, value.y) * t,
+                    from.z + DeltaAngle(from.z, value.z) * t);
                 break;
             default:
-                transform.localEulerAngles = from + value * e;
+                transform.localEulerAngles = from + value * t;
                 break;
         }
-    }
-
-    /// <summary>
-    /// Only "linear" is known; other ease names also run linear.
-    /// </summary>
-    private float Ease(float t)
-    {
-        return t;
     }
 
     private void Finish()
@@ -233,31 +215,9 @@ public class iTween : MonoBehaviour
         return fallback;
     }
 
-    private static string GetString(Hashtable args, string key, string fallback)
-    {
-        if (args != null && args.ContainsKey(key) && args[key] != null)
-        {
-            return args[key].ToString();
-        }
-        return fallback;
-    }
-
     private static LoopType GetLoopType(Hashtable args)
     {
-        if (args == null || !args.ContainsKey("looptype") || args["looptype"] == null)
-        {
-            return LoopType.none;
-        }
-        object loop = args["looptype"];
-        if (loop is LoopType)
-        {
-            return (LoopType)loop;
-        }
-        LoopType parsed;
-        if (Enum.TryParse(loop.ToString(), true, out parsed))
-        {
-            return parsed;
-        }
-        return LoopType.none;
+        object loop = args == null ? null : args["looptype"];
+        return loop is LoopType ? (LoopType)loop : LoopType.none;
     }
 }

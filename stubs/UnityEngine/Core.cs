@@ -389,23 +389,6 @@ namespace UnityEngine
             return EngineHost.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)EngineHost.Call(this, methodName, null, false));
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in EngineHost.coroutines.Where(c => c.owner == this && c.routine == routine))
-                c.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in EngineHost.coroutines.Where(c => c.owner == this))

@@ -95,7 +95,6 @@ namespace UnityEngine
             scenes.Clear();
             resources.Clear();
             buttons.Clear();
-            UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Reset();
             pendingScene = null;
             SceneManagement.SceneManager.active = new SceneManagement.Scene("", -1);
             time = unscaledTime = 0;

@@ -143,7 +143,6 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-        public static bool queriesHitTriggers { get; set; } = true;
 
         static readonly HashSet<(Collider, Collider)> ignored = new HashSet<(Collider, Collider)>();
 
@@ -168,7 +167,7 @@ namespace UnityEngine
             float best = maxDistance;
             foreach (Collider col in Object.FindObjectsOfType<Collider>())
             {
-                if (!col.enabled || !col.gameObject.activeInHierarchy || (col.isTrigger && !queriesHitTriggers))
+                if (!col.enabled || !col.gameObject.activeInHierarchy)
                 {
                     continue;
                 }
@@ -258,7 +257,6 @@ namespace UnityEngine
         {
             ignored.Clear();
             gravity = new Vector3(0f, -9.81f, 0f);
-            queriesHitTriggers = true;
         }
     }
 }
