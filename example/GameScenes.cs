@@ -171,7 +171,7 @@ public static class GameScenes
         refs.pointCounter = Child(hud, "PointCounter", "Untagged", false);
         refs.pointCounter.AddComponent<Text>();
         refs.jumpButton = Button(hud, "JumpButton", "Jump", new Vector2(900f, 100f));
-        refs.speedUpButton = Child(hud, "SpeedUpButton");
+        refs.speedUpButton = Button(hud, "SpeedUpButton", "SpeedUp", new Vector2(600f, 100f));
         GameObject skid = Button(hud, "SkidButton", "Slide", new Vector2(100f, 100f));
         refs.ControlButtons = new[] { (RectTransform)refs.jumpButton.transform, (RectTransform)skid.transform };
 

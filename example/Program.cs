@@ -49,6 +49,11 @@ public static class Program
         EngineHost.Run(2.1f);
         Console.WriteLine("Revived at " + player.transform.position + ", player active " + player.activeSelf);
         Countdown();
+        Tap(SingletonForScripts<References>.Instance.speedUpButton);
+        EngineHost.Step(2);
+        Console.WriteLine("Speed-up: velocity " + player.GetComponent<Rigidbody>().velocity + ", ShieldOn " + player.GetComponent<Animator>().GetInteger("ShieldOn"));
+        EngineHost.Run(0.5f);
+        Console.WriteLine("Speed-up reset: velocity " + player.GetComponent<Rigidbody>().velocity + ", ShieldOn " + player.GetComponent<Animator>().GetInteger("ShieldOn"));
 
         if (level == 24)
         {

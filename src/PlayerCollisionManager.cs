@@ -195,6 +195,8 @@ public class PlayerCollisionManager : MonoBehaviour
 			Debug.Log ("player Death Trigger Death");
 			Death ();
 
+		} else if (collider.gameObject.CompareTag ("Shield")) {
+			GetComponent<ThirdPersonUserControl> ().SetShieldOn ();
 		}
 		// The main-menu demo player is excluded so it never spawns endless patches.
 		if (collider.gameObject.CompareTag ("LoadPatchesTrigger") && gameObject.name!="WonderWomanPlayerMainMenu" ) 

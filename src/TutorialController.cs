@@ -115,6 +115,7 @@ public class TutorialController : MonoBehaviour
     {
         Time.timeScale = 0;
         speedUpText.SetActive(true);
+        References.Instance.speedUpButton.SetActive(true);
     }
 
     /// <summary>

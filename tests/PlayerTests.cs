@@ -101,17 +101,22 @@ public class PlayerTests : TestScene
         Assert.Equal(grounded, Body.velocity.y == 0f);
     }
 
+    // The speed-up button shows after the start delay; a tap bursts for 0.5 s, a shield for 1 s.
     [Theory]
-    [InlineData("StartSpeedAttack", 0.5f, 1)]
-    [InlineData("SetShieldOn", 1f, 2)]
-    public void SpeedUpAndShieldBurstsResetAfterTheirTime(string message, float seconds, int mode)
+    [InlineData(false, 0.5f, 1)]
+    [InlineData(true, 1f, 2)]
+    public void SpeedUpTapAndShieldBurstsResetAfterTheirTime(bool shield, float seconds, int mode)
     {
         GameObject player = Started();
         PlayerEffects effects = player.GetComponent<PlayerEffects>();
         GameObject effect = mode == 1 ? effects.speedUpEffect1 : effects.speedUpEffect2;
         MotionBlur blur = Camera.main.GetComponent<MotionBlur>();
-        player.SendMessage(message);
-        EngineHost.Step();
+        EngineHost.Run(1.7f);
+        Assert.True(References.Instance.speedUpButton.activeSelf);
+        if (shield)
+            Hit(player, Named("Shield").transform);
+        else
+            Tap(References.Instance.speedUpButton);
         Assert.Equal(-12.5f, Body.velocity.z, 3);
         Assert.Equal(mode, Anim.GetInteger("ShieldOn"));
         Assert.True(effect.activeSelf && blur.enabled);
@@ -151,6 +156,16 @@ public class PlayerTests : TestScene
         var data = new PointerEventData { position = button.transform.position };
         pointer.OnPointerDown(data);
         return data;
+    }
+
+    static void Tap(GameObject button)
+    {
+        PointerHandling pointer;
+        int[] counts;
+        PointerEventData data = Down(button, out pointer, out counts);
+        EngineHost.Step();
+        pointer.OnPointerUp(data);
+        EngineHost.Step(2);
     }
 
     [Fact]
@@ -282,7 +297,10 @@ public class PlayerTests : TestScene
         Assert.Equal(0f, Time.timeScale);
         Assert.True(text.activeSelf);
         if (button == null)
-            player.SendMessage("StartSpeedAttack");
+        {
+            Assert.True(References.Instance.speedUpButton.activeSelf);
+            Tap(References.Instance.speedUpButton);
+        }
         else
             Press(button);
         Assert.Equal(1f, Time.timeScale);

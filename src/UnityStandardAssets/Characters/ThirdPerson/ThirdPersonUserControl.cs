@@ -58,6 +58,7 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             // Slide is polled before jump so that JumpControl, called below, can cancel a jump
             // pressed on the same frame a slide starts.
             SlideControl();
+            SpeedUpControl();
             // A latched jump stays true until FixedUpdate consumes it, so a press is not lost when
             // no physics step runs in that frame.
             if (!m_Jump)
