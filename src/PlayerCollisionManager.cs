@@ -59,8 +59,8 @@ public class PlayerCollisionManager : MonoBehaviour
             pointsContainer.SetActive(false);
         }
         ResetHealth ();
-        // DeathCameraPos is looked up under the ragdoll object, and RevivePlayer replaces that
-        // object, so after the first revival this transform may belong to a destroyed ragdoll.
+        // DeathCameraPos is looked up under the ragdoll object; RevivePlayer looks it up again
+        // under the ragdoll it builds.
         DeathCameraPos = playerRagdoll.transform.FindChild("CameraPos");
 
     }
@@ -468,6 +468,11 @@ public class PlayerCollisionManager : MonoBehaviour
     public void killEnemy()
     {
         playerTrailEffect.SetActive(false);
+        if (currentEnemyPlayer)
+        {
+            PlayEnemyDeathSound(currentEnemyPlayer);
+            currentEnemyPlayer.GetComponent<NpcAttacker>().InstantiateRagdoll(transform);
+        }
     }
 
     public void PlayerRun()
@@ -521,6 +526,7 @@ public class PlayerCollisionManager : MonoBehaviour
         playerRagdoll.transform.localScale = Vector3.one;
         playerRagdoll.transform.localEulerAngles = Vector3.zero;
         playerRagdoll.SetActive(false);
+        DeathCameraPos = playerRagdoll.transform.FindChild("CameraPos");
         gameObject.SetActive(true);
         transform.position = revivePosition;
         gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 0f);

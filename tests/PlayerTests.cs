@@ -237,10 +237,12 @@ public class PlayerTests : TestScene
     public void TheFourthDeathOpensTheRevivePopupASecondLater()
     {
         GameObject player = Started();
+        PlayerCollisionManager collision = player.GetComponent<PlayerCollisionManager>();
         Collider death = Trigger("Death", "PlayerDeathTrigger");
         for (int i = 0; i < 3; i++)
         {
             player.SendMessage("OnTriggerEnter", death);
+            Assert.Same(collision.playerRagdoll.transform.FindChild("CameraPos"), References.Instance.cameraFollow.target);
             EngineHost.Run(2.1f);
         }
         Assert.True(player.activeSelf);

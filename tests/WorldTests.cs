@@ -125,14 +125,16 @@ public class WorldTests : TestScene
     }
 
     [Fact]
-    public void NpcAttacksAheadAndIsThrownAsRagdoll()
+    public void NpcAttacksAheadAndTheRunAttackThrowsItAsRagdoll()
     {
         PlayLevel(1);
         NpcAttacker npc = Object.FindObjectOfType<NpcAttacker>();
         Vector3 at = npc.transform.position;
         npc.SendMessage("Attack");
         Near(at + new Vector3(0f, 1f, 1f), Named("AttackEffect(Clone)").transform.position);
-        npc.SendMessage("InstantiateRagdoll", Player.transform);
+        Player.SendMessage("OnTriggerEnter", Named("Detection").GetComponent<Collider>());
+        Player.SendMessage("killEnemy");
+        Assert.Equal("ENEMYDEATHSOUND2", SingeltonBase<SoundManager>.Instance.effectSource.LastOneShot.name);
         EngineHost.Step();
         Assert.True(npc == null);
         GameObject ragdoll = Named("PlayerRagdoll(Clone)");
