@@ -55,6 +55,18 @@ public class GameManager : SingeltonBase<GameManager>
         {
             spinner.SetOperation(operation);
         }
+
+        // The scene is open: the channels the user has on come back, and its music starts.
+        yield return operation;
+        if (UserPrefs.isSound)
+        {
+            SingeltonBase<SoundManager>.Instance.UnMuteSound();
+        }
+        if (UserPrefs.isMusic)
+        {
+            SingeltonBase<SoundManager>.Instance.UnMuteMusic();
+        }
+        SingeltonBase<SoundManager>.Instance.PlaySound(sceneIndex == 1 ? SoundState.MENUSOUND : SoundState.GAMEPLAYSOUND);
     }
 
     /// <summary>

@@ -260,18 +260,19 @@ public class MenuTests : TestScene
         AssertOpens(GameManager.LoadingSceneName, "Game");
     }
 
-    // Each enabled channel is muted by its own setting; a disabled one is muted from the start.
+    // Each enabled channel is muted by its own setting while loading and back on after it; a
+    // disabled one stays muted. The opened scene's music plays.
     [Theory]
-    [InlineData(true, true)]
-    [InlineData(true, false)]
-    [InlineData(false, true)]
-    public void LoadingScreenMutesSpinsHoldsTheLoadThenOpensTheScene(bool sound, bool music)
+    [InlineData(true, true, 1, "Menu", "MENUSOUND")]
+    [InlineData(true, false, 2, "Game", "GAMEPLAYSOUND")]
+    [InlineData(false, true, 1, "Menu", "MENUSOUND")]
+    public void LoadingScreenMutesSpinsHoldsTheLoadThenOpensTheSceneWithItsMusic(bool sound, bool music, int scene, string name, string track)
     {
         UserPrefs.isSound = sound;
         UserPrefs.isMusic = music;
         Scenes();
         SoundManager sounds = SingeltonBase<SoundManager>.Instance;
-        SingeltonBase<GameManager>.Instance.LoadLoadingScreen(1);
+        SingeltonBase<GameManager>.Instance.LoadLoadingScreen(scene);
         EngineHost.Step();
         Assert.Equal(GameManager.LoadingSceneName, Active);
         Assert.True(sounds.effectSource.mute && sounds.runSoundSource.mute && sounds.musicSource.mute);
@@ -281,7 +282,11 @@ public class MenuTests : TestScene
         Assert.False(load.isDone);
         EngineHost.Step();
         Assert.True(load.isDone);
-        Assert.Equal("Menu", Active);
+        Assert.Equal(name, Active);
+        EngineHost.Step();
+        Assert.True(sounds.effectSource.mute == !sound && sounds.runSoundSource.mute == !sound && sounds.musicSource.mute == !music);
+        Assert.True(sounds.musicSource.isPlaying);
+        Assert.Equal(track, sounds.musicSource.clip.name);
     }
 
     [Fact]
