@@ -27,6 +27,7 @@ public static class GameScenes
     {
         EngineHost.RegisterScene(GameManager.LoadingSceneName, 3, BuildLoadingScreen);
         EngineHost.RegisterScene(GamePlayScene, 2, BuildGamePlay);
+        EngineHost.RegisterResource("uGUIMenus/LevelComplete", EngineHost.Prefab(() => new GameObject("LevelComplete").AddComponent<StarsManager>().gameObject));
     }
 
     public static void BuildLoadingScreen()

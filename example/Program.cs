@@ -74,9 +74,12 @@ public static class Program
 
         Deliver("Player", "OnTriggerEnter", Find("LevelEnd"));
         EngineHost.Run(7f);
-        Console.WriteLine("Level complete: " + Constants.isLevelComplete + ", menu shown: " + (GameObject.Find("LevelComplete(Clone)") != null));
+        GameObject menu = GameObject.Find("LevelComplete(Clone)");
+        Console.WriteLine("Level complete: " + Constants.isLevelComplete + ", menu shown: " + (menu != null));
+        if (menu != null)
+            menu.SendMessage("ShowStars");
         UserPrefs.Load();
-        Console.WriteLine("Unlocked level after save: " + UserPrefs.currentLevel);
+        Console.WriteLine("Unlocked level after save: " + UserPrefs.currentLevel + ", stars for level " + level + ": " + UserPrefs.LevelsStars[level]);
         return 0;
     }
 
