@@ -29,6 +29,7 @@ public class Controller : MonoBehaviour {
 
 	void Update () {
 
+		CheckGroundStatus();
 		if(Input.GetButtonDown("Jump")){
 			Jump();
 		}

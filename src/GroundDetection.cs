@@ -5,6 +5,7 @@ public class GroundDetection : MonoBehaviour
 {
     public bool isGrounded;
     private ThirdPersonCharacter thirdPersonChar;
+    private int groundContacts;
     // Use this for initialization
     void Start()
     {
@@ -23,6 +24,7 @@ public class GroundDetection : MonoBehaviour
         // others are ignored.
         if (col.gameObject.name.ToLower().Contains("env") || col.gameObject.name.ToLower().Contains("hay"))
         {
+            groundContacts++;
             isGrounded = true;
             thirdPersonChar.OnGroundEnter();
         }
@@ -31,9 +33,17 @@ public class GroundDetection : MonoBehaviour
     {
         if (col.gameObject.name.ToLower().Contains("env") || col.gameObject.name.ToLower().Contains("hay"))
         {
-            // Leaving any one ground object clears the flag, even while another is still touched.
+            // The flag is cleared only when no other ground object is still touched.
+            if (--groundContacts > 0)
+                return;
             isGrounded = false;
             thirdPersonChar.OnGroundExit();
         }
+    }
+
+    // A disabled trigger gets no exit calls, and enters again once enabled.
+    void OnDisable()
+    {
+        groundContacts = 0;
     }
 }

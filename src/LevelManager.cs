@@ -509,6 +509,7 @@ public class LevelManager : MonoBehaviour
     /// Each ':' section is one batch. Patches and enemies advance through their own batch counters.
     /// </summary>
     void InitiateEndlessLevels() {
+        SetSpaceBetweenPatches();
         patchesK = 0;
         EndlessPatchesTypes = CompleteAllLevels[Constants.selectedLevel].LevelPatchesType.Split(':');
         

@@ -63,7 +63,7 @@ public class MovingHurdle : MonoBehaviour {
 		{
 			// The branches use the first name that matches, so an object whose name holds two
 			// keywords only takes the first branch.
-			if(targetGameObject.name.Contains("farmer")){
+			if(targetGameObject && targetGameObject.name.Contains("farmer")){
 				targetGameObject.GetComponent<Animator>().enabled=true;
 			}
 			else if(name.Contains("Animals"))
@@ -112,11 +112,12 @@ public class MovingHurdle : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Runs the normal exit reset with the player's capsule, then subscribes again.
+	/// Runs the normal exit reset with the player's capsule; the subscription stays single.
 	/// </summary>
 	void OnPlayerDeath()
 	{
 		OnTriggerExit(SingletonForScripts<References>.Instance.collisionManager.GetComponent<CapsuleCollider>());
+		PlayerCollisionManager.onDeathTrigger -= OnPlayerDeath;
 		PlayerCollisionManager.onDeathTrigger += OnPlayerDeath;
 	}
 
@@ -195,7 +196,7 @@ public class MovingHurdle : MonoBehaviour {
 	{
 		isMoving = false;
 
-		if(transform.GetChild (0).name.Contains("Tractor") || targetGameObject.name.Contains("Barrel"))
+		if(transform.GetChild (0).name.Contains("Tractor") || (targetGameObject && targetGameObject.name.Contains("Barrel")))
 		{
 			iTween.Pause(targetGameObject);
 

@@ -66,13 +66,12 @@ public class PlayerCollisionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The text is set before the increment, so the label always shows one less than playerPoints;
-    /// at a 0.1 s repeat this adds about 10 points a second.
+    /// At a 0.1 s repeat this adds about 10 points a second.
     /// </summary>
     void AddPoints()
     {
-        playerPointsText.text = playerPoints.ToString();
         playerPoints++;
+        playerPointsText.text = playerPoints.ToString();
     }
 
     public void StopPointsInEndlessMode()
@@ -511,8 +510,6 @@ public class PlayerCollisionManager : MonoBehaviour
         }
         Variables.CanUseControls = false;
         Variables.canPlayerMove = false;
-		// HitObject is cleared here, so the MovingHurdle reset further down never runs.
-		HitObject = null;
         FindObjectOfType<LevelManager>().isLevelFailed = false;
         FindObjectOfType<LevelManager>().isLevelComplete = false;
         GetComponent<Animator>().SetBool("Idle", false);
@@ -539,6 +536,7 @@ public class PlayerCollisionManager : MonoBehaviour
         if ((HitObject) && HitObject.transform.parent && HitObject.GetComponentInParent<MovingHurdle>()) {
 			HitObject.GetComponentInParent<MovingHurdle> ().ResetPosition ();
 		}
+		HitObject = null;
         gameObject.GetComponent<Rigidbody>().velocity = new Vector3(0f, 0f, 0f);
     }
 

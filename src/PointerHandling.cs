@@ -112,7 +112,8 @@ public class PointerHandling : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
             SingletonForScripts<References>.Instance.TutorialObj.EndTutorial(SingletonForScripts<References>.Instance.TutorialObj.longJumpText.gameObject, false);
         }
-        SingletonForScripts<References>.Instance.TutorialObj.EndTutorial(SingletonForScripts<References>.Instance.TutorialObj.longJumpText.gameObject, false);
+        else if (SingletonForScripts<References>.Instance.TutorialObj)
+            SingletonForScripts<References>.Instance.TutorialObj.EndTutorial(SingletonForScripts<References>.Instance.TutorialObj.longJumpText.gameObject, false);
         held = true;
         if (GameObject.FindWithTag("Player") != null)
         {

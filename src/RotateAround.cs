@@ -19,10 +19,10 @@ public class RotateAround : MonoBehaviour {
 			transform.Rotate(Vector3.right * RotateSpeed* Time.deltaTime); 
 		}
 		if(moveY){
-			transform.Rotate (new Vector3 (transform.rotation.x, transform.rotation.y + RotateSpeed, transform.rotation.z));
+			transform.Rotate (new Vector3 (0f, RotateSpeed, 0f));
 		}
 		if(moveZ){
-			transform.Rotate (new Vector3 (transform.rotation.x, transform.rotation.y, transform.rotation.z + RotateSpeed));
+			transform.Rotate (new Vector3 (0f, 0f, RotateSpeed));
 		}
 	}
 }

@@ -70,6 +70,13 @@ public class SoundManagerNew : SingletonForScripts<SoundManagerNew>
 
     private void Awake()
     {
+        // A manager kept from an earlier visit stays, and this newer one is removed.
+        base.Awake();
+        if (Instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         // Kept across scene loads so the music keeps playing and the mute state survives a scene
         // change.
         DontDestroyOnLoad(gameObject);

@@ -174,9 +174,9 @@ public class LevelTests : TestScene
 
         Player.SendMessage("OnTriggerEnter", Named("LoadPatches").GetComponent<Collider>());
         EngineHost.Step();
-        Assert.Equal(new[] { 375f, 492f, 657f }, Z(Patches()));
-        Assert.Equal(new[] { 40f, 415f, 697f }, Z(Roots("Rock(Clone)")));
-        Assert.Equal(new[] { 310f, 532f }, Z(Roots("AnimalsCow(Clone)")));
+        Assert.Equal(new[] { 375f, 490f, 655f }, Z(Patches()));
+        Assert.Equal(new[] { 40f, 415f, 695f }, Z(Roots("Rock(Clone)")));
+        Assert.Equal(new[] { 310f, 530f }, Z(Roots("AnimalsCow(Clone)")));
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -73,6 +73,20 @@ public class PlayerTests : TestScene
         Assert.Equal(0f, Body.velocity.z);
     }
 
+    [Fact]
+    public void LeavingOneOfTwoOverlappingGroundsKeepsTheRun()
+    {
+        Started();
+        GameObject detection = Named("GroundDetection");
+        Collider ground = Named("Ground_env").GetComponent<Collider>();
+        detection.SendMessage("OnTriggerEnter", ground);
+        detection.SendMessage("OnTriggerEnter", Trigger("Next_env"));
+        detection.SendMessage("OnTriggerExit", ground);
+        Body.velocity = Vector3.zero;
+        EngineHost.Step();
+        Assert.Equal(-7.5f, Body.velocity.z, 3);
+    }
+
     [Theory]
     [InlineData("Ground_ENV", 9.45f)]
     [InlineData("HayStack", 9.45f)]
@@ -182,10 +196,14 @@ public class PlayerTests : TestScene
         Assert.Equal(5f - 9.81f * 0.02f, Body.velocity.y, 3);
     }
 
-    [Fact]
-    public void HoldingFiveSecondsIsALongPressWithLongJumpPowerAndNoClick()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HoldingFiveSecondsIsALongPressWithLongJumpPowerAndNoClick(bool noTutorial)
     {
         GameObject player = Started();
+        if (noTutorial)
+            References.Instance.TutorialObj = null;
         PointerHandling pointer;
         int[] counts;
         PointerEventData data = Down(References.Instance.jumpButton, out pointer, out counts);
@@ -381,6 +399,10 @@ public class PlayerTests : TestScene
         Assert.Equal(15f, JumpY(body), 3);
         body.transform.position += Vector3.up * 3f;
         Assert.Equal(20f, JumpY(body), 3);
+        body.transform.position -= Vector3.up * 3f;
+        body.GetComponent<Rigidbody>().velocity = Vector3.zero;
+        EngineHost.Step();
+        Assert.True(body.GetComponent<Animator>().GetBool("OnGround"));
     }
 
     // The ground check reaches 0.2 below the pivot.

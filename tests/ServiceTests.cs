@@ -87,6 +87,10 @@ public class ServiceTests : TestScene
         Assert.True(!sfx.mute && !env.mute && bgm.mute);
         hub.PlayBGMSound(SoundManagerNew.BGM.NONE);
         Assert.False(bgm.isPlaying);
+        Hub();
+        EngineHost.Step();
+        Assert.Same(hub, Object.FindObjectOfType<SoundManagerNew>());
+        Assert.Single(Object.FindObjectsOfType<SoundManagerNew>());
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
@@ -84,19 +85,56 @@ public class WorldTests : TestScene
         Assert.False(anim.enabled || anim.GetBool("Throw"));
     }
 
+    static int DeathHandlers()
+    {
+        return ((System.Delegate)typeof(PlayerCollisionManager).GetField("onDeathTrigger", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).GetInvocationList().Length;
+    }
+
     [Fact]
-    public void PlayerDeathResetsHurdle()
+    public void PlayerDeathResetsHurdleByTheRevive()
     {
         PlayLevel(1);
         EngineHost.Step();
         MovingHurdle h = Object.FindObjectOfType<MovingHurdle>();
+        int handlers = DeathHandlers();
         Vector3 start = h.transform.position;
         h.SendMessage("OnTriggerEnter", Player.GetComponent<CapsuleCollider>());
         EngineHost.Run(1f);
         Assert.NotEqual(start, h.transform.position);
         Player.SendMessage("OnTriggerEnter", h.targetGameObject.GetComponent<Collider>());
-        EngineHost.Run(4f);
+        EngineHost.Run(2.1f);
         Assert.Equal(start, h.transform.position);
+        Assert.Equal(handlers, DeathHandlers());
+    }
+
+    [Fact]
+    public void HurdleWithoutTargetStartsOnPlayer()
+    {
+        MovingHurdle h = null;
+        EngineHost.Build(() =>
+        {
+            p = Body("Player");
+            GameObject root = new GameObject("Log");
+            GameScenes.Child(root, "Body");
+            h = root.AddComponent<MovingHurdle>();
+        });
+        EngineHost.Step();
+        h.SendMessage("OnTriggerEnter", p);
+        EngineHost.Run(1f);
+        Assert.True(h.isMoving && h.transform.position.z < 0f);
+    }
+
+    [Fact]
+    public void RotateAroundTurnsOnlyAboutItsAxis()
+    {
+        RotateAround r = null;
+        EngineHost.Build(() =>
+        {
+            r = new GameObject("Wheel").AddComponent<RotateAround>();
+            r.moveY = true;
+        });
+        EngineHost.Step(100);
+        Assert.Equal(50f, r.transform.eulerAngles.y, 2);
     }
 
     [Fact]
@@ -190,6 +228,9 @@ public class WorldTests : TestScene
         EngineHost.Run(1f);
         Assert.Equal(3.5f, ai.transform.position.z, 3);
         ai.target.position = new Vector3(0f, 0f, -10f);
+        EngineHost.Run(1f);
+        Assert.Equal(0f, ai.transform.position.z, 3);
+        ai.SetTarget(null);
         EngineHost.Run(1f);
         Assert.Equal(0f, ai.transform.position.z, 3);
     }

@@ -78,6 +78,11 @@ namespace UnityEngine
             return true;
         }
 
+        public void ResetPath()
+        {
+            hasPath = false;
+        }
+
         // Toward the destination at speed; zero once within stoppingDistance.
         public Vector3 desiredVelocity
         {

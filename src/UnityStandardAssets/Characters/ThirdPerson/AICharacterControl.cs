@@ -25,15 +25,18 @@ namespace UnityStandardAssets.Characters.ThirdPerson
 
         private void Update()
         {
-			// Re-paths every frame so a moving target is followed. With no target, the character
-			// gets a zero move each frame and stands still.
+			// Re-paths every frame so a moving target is followed. With no target, the path is
+			// dropped and the character gets a zero move each frame and stands still.
 			if (target != null)
 			{
                 agent.SetDestination(target.position);
 				character.Move(agent.desiredVelocity, false, false);
 			}
 			else
+			{
+				agent.ResetPath();
 				character.Move(Vector3.zero, false, false);
+			}
         }
 
 
