@@ -20,8 +20,8 @@ public class CutSceneController : MonoBehaviour
 
     public float speed;
 
-    // Temp
-    Vector3 temp;
+    // Waypoint the orbit moves toward
+    Vector3 orbitWaypoint;
 
     // Position the camera follows while the truck moves
     Transform cameraFollow;
@@ -32,7 +32,7 @@ public class CutSceneController : MonoBehaviour
 
         // The orbit starts toward waypoint 1 and switches to waypoint 2 once the camera is within
         // 2 units of it.
-        temp = camPos[1].transform.position;
+        orbitWaypoint = camPos[1].transform.position;
 
         if(transform.FindChild("CameraFollowPosition"))
         {
@@ -55,17 +55,17 @@ public class CutSceneController : MonoBehaviour
         {
             shouldCameraMove = false;
 
-            Vector3 pos = temp;
-            if(Vector3.Distance(Camera.transform.position, temp) < 2.0f)
+            Vector3 pos = orbitWaypoint;
+            if(Vector3.Distance(Camera.transform.position, orbitWaypoint) < 2.0f)
             {
-                temp = camPos[2].transform.position;
+                orbitWaypoint = camPos[2].transform.position;
 
                 pos = camPos[2].transform.position;
             }
 
             else
             {
-                pos = temp;
+                pos = orbitWaypoint;
             }
 
             Camera.transform.position = Vector3.MoveTowards(Camera.transform.position, pos, Time.deltaTime * speed);

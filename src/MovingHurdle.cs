@@ -11,9 +11,9 @@ public class MovingHurdle : MonoBehaviour {
 	public float moveSpeed = 0.01f;
 
 	private Vector3 temp;
-	private GameObject TempObj;
+	private GameObject targetStartPoseObj;
 	private Transform startStats;
-	private GameObject TempObj1;
+	private GameObject startPoseObj;
 	private Transform startTransformParent;
 	public GameObject targetGameObject;
 
@@ -25,13 +25,13 @@ public class MovingHurdle : MonoBehaviour {
 		// With a target, the start poses of the target and of this object are kept on two new
 		// scene objects, since a Transform read later would follow the moving object.
 		if(targetGameObject){
-			TempObj = new GameObject();
-			startStats = TempObj.transform;
+			targetStartPoseObj = new GameObject();
+			startStats = targetStartPoseObj.transform;
 			startStats.position = targetGameObject.transform.position;
 			startStats.rotation = targetGameObject.transform.rotation;
 
-			TempObj1 = new GameObject();
-			startTransformParent = TempObj1.transform;
+			startPoseObj = new GameObject();
+			startTransformParent = startPoseObj.transform;
 			startTransformParent.position = transform.position;
 			startTransformParent.rotation = transform.rotation;
 		}else

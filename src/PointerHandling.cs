@@ -23,7 +23,7 @@ public class PointerHandling : MonoBehaviour, IPointerDownHandler, IPointerUpHan
     public UnityEvent onLongPress = new UnityEvent();
     public GameObject player;
 
-    private string temp;
+    private string pressedButtonName;
     private Vector2 insidePoints;
 
     public void OnPointerDown(PointerEventData eventData)
@@ -31,10 +31,10 @@ public class PointerHandling : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
         // Name of the control button under the pointer, or empty if none; OnPointerUp reuses it,
         // so it must be set on press.
-        temp = ExclusionOfUIButtons(eventData.position);
+        pressedButtonName = ExclusionOfUIButtons(eventData.position);
         // Buttons whose name contains "skid" in any case fire onClick at once on press, with no
         // long-press timing.
-        if (!temp.ToLower().Contains("skid"))
+        if (!pressedButtonName.ToLower().Contains("skid"))
         {
             held = false;
             // Invoke runs on scaled time, so with Time.timeScale at 0 the long press never fires
@@ -49,7 +49,7 @@ public class PointerHandling : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (!temp.ToLower().Contains("skid"))
+        if (!pressedButtonName.ToLower().Contains("skid"))
         {
             // Cancelling first means an early release drops the pending long press; after
             // holdTime, held is already true and no click fires.
