@@ -37,8 +37,6 @@ public class Hud : MonoBehaviour
 
     public IEnumerator Go()
     {
-        int id = 0;
-
         if (UserPrefs.isSound)
         {
             SingeltonBase<SoundManager>.Instance.runSoundSource.Stop();
@@ -55,10 +53,9 @@ public class Hud : MonoBehaviour
         for (int i = 0; i < Counter.Length; i++)
         {
             Counter[i].SetActive(true);
-            SingeltonBase<SoundManager>.Instance.playCounterSound(id);
+            SingeltonBase<SoundManager>.Instance.playCounterSound(i);
             yield return new WaitForSeconds(1.0f);
             Counter[i].SetActive(false);
-            id += 1;
         }
 
         SingletonForScripts<References>.Instance.player.GetComponent<Animator>().SetTrigger("Run");

@@ -364,7 +364,7 @@ public class PlayerCollisionManager : MonoBehaviour
     bool isHealthAvailable()
     {
         // Hearts are the real lives here; playerHealth is not read.
-        return (Variables.CurrentHealthHearts > 0 ? true : false);
+        return Variables.CurrentHealthHearts > 0;
     }
 
 	public void ResetHealth()

@@ -24,7 +24,7 @@ public class PlayerEffects : MonoBehaviour {
     /// </summary>
     public void EnableSpeedUpEffect(bool value,int count)
     {
-        speedUpEffect1.SetActive((count == 1) ? true : false);
-        speedUpEffect2.SetActive((count == 2) ? true : false);
+        speedUpEffect1.SetActive(count == 1);
+        speedUpEffect2.SetActive(count == 2);
     }
 }
