@@ -145,8 +145,6 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	public void CheckLevelComplete(){
 
-        var life = SingletonForScripts<References>.Instance.collisionManager.playerHealth;
-
         SingletonForScripts<References>.Instance.hud.SetActive (false);
 		if(isLevelComplete==false){
 
@@ -336,8 +334,7 @@ public class LevelManager : MonoBehaviour
 
         // Neighbours come from a list without G1, so heights are compared across gaps. j advances
         // only for spawned patches.
-        var filteredPatches = PatchesType.Where(val => val != "G1");
-        string[] patches = filteredPatches.ToArray();
+        string[] patches = PatchesType.Where(val => val != "G1").ToArray();
 
         string next;
 		string previous;
@@ -379,19 +376,16 @@ public class LevelManager : MonoBehaviour
 	public void ParseLevelType(string type){
 		// Advance by type: 1 gives 105, 2 gives 165, G1 gives spaceBetweenPatches, and anything
 		// else gives 120. "G1" reads 1 but is forced to 9.
-		int patchNum = int.Parse (type [1].ToString());
-		int PatchType = patchNum;
+		int PatchType = int.Parse (type [1].ToString());
 
         if (type == "G1") {
             PatchType = 9;
         }
-        else
-            PatchType = patchNum;
 
         if (type.Length >= 6) {
             // An unknown code spawns the last prefab in Patches, because checkIfObjectExists falls
             // back to it.
-            currentPatch = Instantiate((GameObject)checkIfObjectExists(type, Patches), LevelSpawnPosition, Quaternion.identity) as GameObject;
+            currentPatch = Instantiate(checkIfObjectExists(type, Patches), LevelSpawnPosition, Quaternion.identity) as GameObject;
 			patchesList.Add(currentPatch);
 
             Transform enemiesParent = currentPatch.transform.FindChild("Enemies");
@@ -498,9 +492,9 @@ public class LevelManager : MonoBehaviour
         }
     }
 
-    int patchesK;
-    int enemiesK;
-    int last;
+    int patchBatchIndex;
+    int enemyBatchIndex;
+    int nextEnemyAnchor;
     string[] EndlessPatchesTypes, EndlessEnemies;
     string nextPatch, previousPatch;
     int patchesCount = 15;
@@ -510,13 +504,13 @@ public class LevelManager : MonoBehaviour
     /// </summary>
     void InitiateEndlessLevels() {
         SetSpaceBetweenPatches();
-        patchesK = 0;
+        patchBatchIndex = 0;
         EndlessPatchesTypes = CompleteAllLevels[Constants.selectedLevel].LevelPatchesType.Split(':');
         
         CreateEndlessLevels();
         
-        last = 0;
-        enemiesK = 0;
+        nextEnemyAnchor = 0;
+        enemyBatchIndex = 0;
         EndlessEnemies = CompleteAllLevels[Constants.selectedLevel].LevelHurdlesType.Split(':');
 
         CreateEndlessEnemies();
@@ -525,13 +519,12 @@ public class LevelManager : MonoBehaviour
     public void CreateEndlessLevels() {
         // Removes up to 15 of the oldest patches before adding the next batch.
         DeletePatches();
-        if (patchesK >= EndlessPatchesTypes.Length) {
+        if (patchBatchIndex >= EndlessPatchesTypes.Length) {
             return;
         }
         
-        string[] PatchesType = EndlessPatchesTypes[patchesK].Split(',');
-        var filteredPatches = PatchesType.Where(val => val != "G1");
-        string[] patches = filteredPatches.ToArray();
+        string[] PatchesType = EndlessPatchesTypes[patchBatchIndex].Split(',');
+        string[] patches = PatchesType.Where(val => val != "G1").ToArray();
         int j = 0;
 
         for (int i = 0; i < PatchesType.Length; i++) {
@@ -558,7 +551,7 @@ public class LevelManager : MonoBehaviour
             }
         }
 
-        patchesK++;
+        patchBatchIndex++;
         // Each batch widens later G1 gaps by 2.
         spaceBetweenPatches += 2f;
     }
@@ -583,20 +576,20 @@ public class LevelManager : MonoBehaviour
     }
 
     public void CreateEndlessEnemies() {
-        if (enemiesK >= EndlessEnemies.Length) {
+        if (enemyBatchIndex >= EndlessEnemies.Length) {
             return;
         }
 
-        string[] HurdlesType = EndlessEnemies[enemiesK].Split(',');
-        // j continues from last, so batches use consecutive anchors. For example, four codes in
-        // batch 0 use anchors 0-3 and set last to 4.
-        for (int i = 0, j = last; i < HurdlesType.Length; i++, j++) {
+        string[] HurdlesType = EndlessEnemies[enemyBatchIndex].Split(',');
+        // j continues from nextEnemyAnchor, so batches use consecutive anchors. For example, four
+        // codes in batch 0 use anchors 0-3 and set nextEnemyAnchor to 4.
+        for (int i = 0, j = nextEnemyAnchor; i < HurdlesType.Length; i++, j++) {
             ParseHurdleType(HurdlesType[i]).transform.position = EnemyPositions[j];
             if (i == HurdlesType.Length - 1) {
-                last = j + 1;
+                nextEnemyAnchor = j + 1;
             }
         }
 
-        enemiesK++;
+        enemyBatchIndex++;
     }
 }
